@@ -493,6 +493,8 @@ namespace PPM
             // 
             // frmEditProject
             // 
+            this.ClientSize = this.tabControl1.Size;
+            this.Font = new System.Drawing.Font("Tahoma", 8F);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
             this.Controls.Add(this.tabControl1);
             this.Controls.Add(this.txtItemDescription);
